@@ -79,10 +79,12 @@ namespace UnityEngine
 		{
 			get
 			{
-				Vector3 f = this * Vector3.forward;
-				float x = (float)Math.Asin(Mathf.Clamp(-f.y, -1f, 1f)), y = Mathf.Atan2(f.x, f.z);
-				float z = Mathf.Atan2((this * Vector3.right).y, (this * Vector3.up).y);
-				return new Vector3(Wrap(x), Wrap(y), Wrap(z));
+				Vector3 f = this * Vector3.forward, r = this * Vector3.right;
+				float x = Mathf.Atan2(-f.y, (float)Math.Sqrt(f.x * f.x + f.z * f.z));
+				// Looking straight up or down, the turn about z is taken as 0.
+				if (Math.Abs(f.y) > 0.9999f)
+					return new Vector3(Wrap(x), Wrap(Mathf.Atan2(-r.z, r.x)), 0f);
+				return new Vector3(Wrap(x), Wrap(Mathf.Atan2(f.x, f.z)), Wrap(Mathf.Atan2(r.y, (this * Vector3.up).y)));
 			}
 		}
 		static float Wrap(float r) => ((r * Mathf.Rad2Deg) % 360f + 360f) % 360f;

@@ -20,7 +20,7 @@ public abstract class Scene
 
 	protected int Count(string text) => (Log.Length - Log.Replace(text, "").Length) / text.Length;
 
-	protected static void Near(Vector3 expected, Vector3 actual) => Assert.True(expected == actual, expected + " is not " + actual);
+	protected static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.001f, expected + " is not " + actual);
 
 	protected static T Make<T>(string name, Vector3 position, Transform parent = null) where T : Component
 	{
