@@ -47,8 +47,8 @@ namespace UnityEngine
 		public static Action<string> buildLevel;
 		public static bool quitting;
 		internal static string pending;
-		public static string loadedLevelName { get; internal set; } = "";
-		public static int loadedLevel { get; internal set; }
+		public static string loadedLevelName { get; set; } = "";
+		public static int loadedLevel { get; set; }
 		/// <summary>The scene is emptied and the level built at the end of the frame.</summary>
 		public static void LoadLevel(string name) => pending = name;
 		public static void LoadLevel(int index) => pending = levels[index];
