@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, LeftShift, RightShift, LeftControl, LeftAlt, Home, UpArrow, DownArrow, LeftArrow, RightArrow, PageUp, PageDown, Escape, E, F, G, H, J, Q, R, T, W, Z }
+	public enum KeyCode { LeftShift, RightShift, LeftControl, LeftAlt, Home, UpArrow, DownArrow, LeftArrow, RightArrow, PageUp, PageDown, Escape, E, F, G, H, J, Q, R, T, W, Z }
 
 	public static class Time
 	{
