@@ -81,7 +81,7 @@ static class Program
 		Add<AdsManager>(main);
 		Add<Camera>(Make("Main Camera", new Vector3(0, 5, -10), null, "MainCamera"));
 
-		Transform car = Make("Player Car", new Vector3(0, 1, 0), null, "Player");
+		Transform car = Make("Player Car", new Vector3(0, 1.5f, 0), null, "Player");
 		Collider carBody = Add<Collider>(car);
 		Add<CarDiving>(car).Sound = new AudioClip { name = "Splash" };
 		Add<Rigidbody>(car);
@@ -144,7 +144,7 @@ static class Program
 			// The device is tilted a little; the player drives along z and, at frame 120, off the
 			// bridge into the water.
 			Input.acceleration = new Vector3(0.1f, -1f, 0f);
-			car.position = new Vector3(0, frame < 120 ? 1f : 0.5f, frame * 0.2f);
+			car.position = new Vector3(0, frame < 120 ? 1.5f : 0.5f, frame * 0.2f);
 			if (frame == 30)
 				Send(checkpoint, "OnTriggerEnter", carBody, frame);
 			if (frame == 60)
