@@ -64,9 +64,7 @@ public class WorldGenerator : MonoBehaviour
 			}
 			else if (f[0] == "poly")
 			{
-				float[] v = new float[20];
-				for (int i = 0; i < 20; i++)
-					v[i] = float.Parse(f[i + 2], CultureInfo.InvariantCulture);
+				float[] v = Floats(f, 2, 20);
 				source.Polys.Add(new PolySimple(int.Parse(f[1]),
 					new Vector3(v[0], v[1], v[2]), new Vector3(v[3], v[4], v[5]), new Vector3(v[6], v[7], v[8]), new Vector3(v[9], v[10], v[11]),
 					new Vector2(v[12], v[13]), new Vector2(v[14], v[15]), new Vector2(v[16], v[17]), new Vector2(v[18], v[19]),
@@ -83,6 +81,14 @@ public class WorldGenerator : MonoBehaviour
 			if (line.Trim() != string.Empty)
 				yield return line.Trim().Split(';');
 		}
+	}
+
+	static float[] Floats(string[] f, int first, int count)
+	{
+		float[] v = new float[count];
+		for (int i = 0; i < count; i++)
+			v[i] = float.Parse(f[first + i], CultureInfo.InvariantCulture);
+		return v;
 	}
 
 	public int GetCell(int x, int z)
@@ -241,9 +247,7 @@ public class WorldGenerator : MonoBehaviour
 		{
 			if (f[0] != "pos")
 				continue;
-			float[] v = new float[6];
-			for (int i = 0; i < 6; i++)
-				v[i] = float.Parse(f[i + 1], CultureInfo.InvariantCulture);
+			float[] v = Floats(f, 1, 6);
 			Camera.main.transform.position = new Vector3(v[0], v[1], v[2]);
 			Camera.main.transform.rotation = Quaternion.Euler(v[3], v[4], v[5]);
 		}
