@@ -157,14 +157,14 @@ public class WorldGenerator : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Turns a corner in 0..1 of its cell by quarter turns about the cell's centre, the way
-	/// EditorCamera turns a template's parts, and places it in the world.
+	/// Places a corner in 0..1 of its cell in the world, turned within the cell the way
+	/// EditorCamera.SetTemplate lays an object's parts out at each rotation.
 	/// </summary>
 	static Vector3 Corner(Vector3 c, int x, int z, int rotation)
 	{
-		for (int r = 0; r < rotation; r++)
-			c = new Vector3(1f - c.z, c.y, c.x);
-		return new Vector3(20f * x + 20f * c.x, c.y, 20f * z + 20f * c.z);
+		Vector2[] turned = { new Vector2(c.z, c.x), new Vector2(1f - c.x, c.z), new Vector2(1f - c.z, 1f - c.x), new Vector2(c.x, 1f - c.z) };
+		Vector2 t = turned[rotation];
+		return new Vector3(20f * x + 20f * t.x, c.y, 20f * z + 20f * t.y);
 	}
 
 	public void RotateCell(int x, int z, int step)
@@ -254,8 +254,8 @@ public class WorldGenerator : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Gives the marker a mesh of the cell's polys: the object's corners (0, 1), (1, 1), (1, 0) and
-	/// (0, 0) go to p1, p2, p3 and p4, the points between them in proportion.
+	/// Gives the marker a mesh of the cell's polys: the object's corners (0, 0), (1, 0), (1, 1) and
+	/// (0, 1) go to p1, p2, p3 and p4, the points between them in proportion.
 	/// </summary>
 	public void CreateTemplateMesh(int index, GameObject marker, Vector3 p1, Vector3 p2, Vector3 p3, Vector3 p4)
 	{
@@ -275,8 +275,8 @@ public class WorldGenerator : MonoBehaviour
 			{
 				float u = (poly.SubCellX + c.x) / countX;
 				float w = (poly.SubCellZ + c.z) / countZ;
-				Vector3 bottom = p4 + (p3 - p4) * u;
-				Vector3 top = p1 + (p2 - p1) * u;
+				Vector3 bottom = p1 + (p2 - p1) * u;
+				Vector3 top = p4 + (p3 - p4) * u;
 				vertices.Add(bottom + (top - bottom) * w + new Vector3(0, c.y, 0));
 			}
 			uvs.AddRange(new[] { poly.uv0, poly.uv1, poly.uv2, poly.uv3 });

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -61,6 +62,16 @@ public class WorldTests : Scene
 	static Vector3[] Geometry(string cluster) =>
 		GameObject.Find(cluster).GetComponent<MeshFilter>().sharedMesh.vertices.Where(v => v != Vector3.zero).ToArray();
 
+	/// <summary>The marker's polys where it stands are the polys the click painted into the cluster.</summary>
+	void ShownIsPainted(string cluster)
+	{
+		Host.Frame();
+		Assert.Equal(Corners(marker.sharedMesh.vertices.Select(v => v + marker.transform.position)), Corners(Geometry(cluster)));
+	}
+
+	static string[] Corners(IEnumerable<Vector3> points) =>
+		points.Select(p => p.ToString()).Distinct().OrderBy(p => p).ToArray();
+
 	float[] Extent(Func<Vector3, float> axis) =>
 		new[] { marker.sharedMesh.vertices.Min(axis), marker.sharedMesh.vertices.Max(axis) }.Select(f => MathF.Round(f)).ToArray();
 
@@ -112,20 +123,29 @@ public class WorldTests : Scene
 	{
 		Host.Frame();
 		Key(KeyCode.E);
+		Key(KeyCode.F);
 		Aim(110, 110);
 		Click();
 		Assert.Equal(0, world.GetCell(5, 5));
 		Host.Frames(30);
 		Click();
-		Assert.Equal((19210000, 19210904), (world.GetCell(5, 5), world.GetCell(14, 9)));
-		Host.Frame();
+		Assert.Equal((19210004, 19210900), (world.GetCell(5, 5), world.GetCell(9, 14)));
+		ShownIsPainted("Cluster_10_0_0");
 		Assert.Equal(12, Geometry("Cluster_10_0_0").Length);
+
+		Key(KeyCode.T);
+		Key(KeyCode.F);
+		Host.Frames(31);
+		Aim(30, 90);
+		Click();
+		Assert.Equal((1925, 2), (world.GetCell(1, 4), world.GetRotation(1, 4)));
+		ShownIsPainted("Cluster_3_0_0");
 
 		Key(KeyCode.W);
 		Host.Frames(31);
 		Aim(130, 130);
 		Click();
-		Assert.Equal((19230000, 19232424), (world.GetCell(5, 5), world.GetCell(29, 29)));
+		Assert.Equal((19232424, 19230000), (world.GetCell(5, 5), world.GetCell(29, 29)));
 
 		Key(KeyCode.Q);
 		Host.Frames(31);
@@ -238,7 +258,7 @@ public class WorldTests : Scene
 		Host.Frame();
 		Vector3[] half = Geometry("Cluster_3_0_0");
 		Assert.Equal(6, half.Length);
-		Assert.Equal((40f, 60f, 60f, 70f), (half.Min(v => v.x), half.Max(v => v.x), half.Min(v => v.z), half.Max(v => v.z)));
+		Assert.Equal((50f, 60f, 60f, 80f), (half.Min(v => v.x), half.Max(v => v.x), half.Min(v => v.z), half.Max(v => v.z)));
 		world.SetCell(0, 0, 19210904, 0);
 		Host.Frame();
 		Assert.Equal(new[] { 6f }, Geometry("Cluster_10_0_0").Select(v => v.y).Distinct());
