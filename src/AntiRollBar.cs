@@ -16,8 +16,8 @@ public class AntiRollBar : MonoBehaviour
 
     }
 
-    // Update is called once per frame
-    void Update()
+    // FixedUpdate runs once per physics step, so each step gets the force once
+    void FixedUpdate()
     {
         WheelHit hit;
         // A wheel off the ground counts as fully extended (1.0), so the grounded wheel is pressed

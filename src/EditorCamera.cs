@@ -54,8 +54,7 @@ public class EditorCamera : MonoBehaviour
 		public int[,] 		Template 			= new int[130,130];
 
 		/// <summary>
-		/// Frame when the template last changed; clicks within 30 frames after it are ignored so a
-		/// catalogue click does not also paint.
+		/// Frame when the template last changed; clicks within 30 frames after it are ignored.
 		/// </summary>
 		public int 			TemplateSetFrameCount = 0;
 
@@ -132,8 +131,8 @@ public class EditorCamera : MonoBehaviour
 					TextAsset textAsset = (TextAsset)Resources.Load (dpath, typeof(TextAsset));
 					if (textAsset == null) {
 							Debug.Log ("File is null");
+							continue;
 					}
-					// A null asset is only logged, so the next line throws for it.
 					using (StringReader reader = new StringReader (textAsset.text)) {
 							string aLine = reader.ReadLine ();
 							if (aLine != null) {
@@ -223,6 +222,8 @@ public class EditorCamera : MonoBehaviour
 					markerObj.GetComponent<MeshFilter> ().mesh = MeshBackup;
 					markerObject.transform.localScale = new Vector3 (20, 2, 20);
 					TemplateIndex = 0;
+					TemplateSizeX = 1;
+					TemplateSizeZ = 1;
 					return;
 			}
 		
@@ -360,10 +361,11 @@ public class EditorCamera : MonoBehaviour
 					Lift (-movementSpeed);
 			}
 		
-			// Placement fires on left-button release only when no rotate drag happened and the
-			// template settled at least 30 frames ago.
+			// Placement fires on left-button release only when no rotate drag happened, the
+			// template settled at least 30 frames ago and the press was not on a GUI control (OnGUI
+			// runs after this, so its flags come too late for the release).
 			if (Input.GetMouseButtonUp (0) && !Input.GetMouseButton (1) && Time.frameCount > TemplateSetFrameCount + 30) {
-					if (IgnoreClickOnMap == 1) {
+					if (IgnoreClickOnMap == 1 || GUIUtility.hotControl != 0) {
 							return;
 					}
 				// Left Shift picks the cell under the cursor, with its rotation, as the new
@@ -380,7 +382,7 @@ public class EditorCamera : MonoBehaviour
 						}
 				}
 			} else if (Input.GetMouseButton (0) && !Input.GetMouseButton (1) && Time.frameCount > TemplateSetFrameCount + 30 && TemplateSizeX == 1 && TemplateSizeZ == 1 && Input.GetKey (KeyCode.LeftControl)) {
-					if (IgnoreClickOnMap == 1) {
+					if (IgnoreClickOnMap == 1 || GUIUtility.hotControl != 0) {
 							return;
 					}
 					if (TemplateIndex != 0) {

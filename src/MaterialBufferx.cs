@@ -68,6 +68,9 @@ public class  MaterialBufferx  {
 				{
 					Mat= Resources.Load(MaterialName, typeof(Material)) as Material;
 				}
+				// A material that does not load leaves the renderer without one, as in MaterialBuffery.
+				if(Mat!=null)
+				{
 					// Every material starts with Mobile/Diffuse; the checks below replace it for
 					// listed indices. SimpleShader is static and keeps the last shader found.
 					SimpleShader=Shader.Find("Mobile/Diffuse");
@@ -125,6 +128,7 @@ public class  MaterialBufferx  {
 						SimpleShader=Shader.Find("Mobile/Particles/Additive");
 						Mat.shader=SimpleShader;
 					}
+				}
 
 				// Kp is zeroed only after it has gone into the object name.
 				Kp=0;

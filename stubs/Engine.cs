@@ -79,6 +79,12 @@ namespace UnityEngine
 
 	public class GUIStyle { }
 
+	/// <summary>Nonzero from a frame in which mouse button 0 is held on a button until the frame it is released.</summary>
+	public static class GUIUtility
+	{
+		public static int hotControl;
+	}
+
 	/// <summary>
 	/// drawn records each Button, Label and scroll view of this frame's OnGUI. A button is hit when
 	/// mouse button 0 was released this frame inside it (origin top left).
@@ -99,6 +105,8 @@ namespace UnityEngine
 					return false;
 				mouse = new Vector2(mouse.x - view.x + scroll.x, mouse.y - view.y + scroll.y);
 			}
+			if (Input.buttons[0] && position.Contains(mouse))
+				GUIUtility.hotControl = drawn.Count;
 			return Input.buttonsUp[0] && position.Contains(mouse);
 		}
 		public static void Label(Rect position, string text) => drawn.Add(("Label", position, text));

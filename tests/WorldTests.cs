@@ -50,6 +50,9 @@ public class WorldTests : Scene
 	static void Gui(float x, float y)
 	{
 		Input.mousePosition = new Vector3(x, Screen.height - y, 0);
+		Input.buttons[0] = true;
+		Host.Frame();
+		Input.buttons[0] = false;
 		Click();
 	}
 
@@ -83,7 +86,9 @@ public class WorldTests : Scene
 		Assert.Equal(8, editor.CellReferences.Count);
 		CellReference road = editor.CellReferences.Single(c => c.Index == 1822);
 		Assert.Equal(("Straight road", "_Road A", "Streets"), (road.Name, road.Group, road.SubGroup));
+		Host.Frames(31);
 		Gui(250, 45);
+		Assert.Equal(0, world.GetCell(editor.SelectX, editor.SelectZ));
 		Host.Frame();
 		string[] rows = GUI.drawn.SkipWhile(d => d.kind != "ScrollView").Skip(1).TakeWhile(d => d.text != "New").Select(d => d.text).ToArray();
 		Assert.Equal("Streets", rows[0]);
