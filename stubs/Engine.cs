@@ -105,9 +105,10 @@ namespace UnityEngine
 					return false;
 				mouse = new Vector2(mouse.x - view.x + scroll.x, mouse.y - view.y + scroll.y);
 			}
-			if (Input.buttons[0] && position.Contains(mouse))
+			bool inside = position.Contains(mouse);
+			if (Input.buttons[0] && inside)
 				GUIUtility.hotControl = drawn.Count;
-			return Input.buttonsUp[0] && position.Contains(mouse);
+			return Input.buttonsUp[0] && inside;
 		}
 		public static void Label(Rect position, string text) => drawn.Add(("Label", position, text));
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
