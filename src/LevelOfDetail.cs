@@ -34,8 +34,8 @@ private int Frame;
 				if(aMesh != null)
 				{
 					MeshTransform.Add(aMesh);
-					// Every child, the root included, must carry a MeshFilter, or this cast fails.
-					MeshList.Add(((MeshFilter)aMesh.GetComponent(typeof(MeshFilter))).mesh);
+					// Every child, the root included, must carry a MeshFilter, or this fails.
+					MeshList.Add(aMesh.GetComponent<MeshFilter>().mesh);
 				}
 			}		
 		}
@@ -52,7 +52,7 @@ private int Frame;
 			{
 				for(int i = 0; i < MeshTransform.Count; i++)
 				{
-					((MeshFilter)MeshTransform[i].GetComponent(typeof(MeshFilter))).mesh = MeshList[i];
+					MeshTransform[i].GetComponent<MeshFilter>().mesh = MeshList[i];
 				}
 				CurrentLod = 1;
 			}
@@ -60,7 +60,7 @@ private int Frame;
 			{
 				for(int i = 0; i < MeshTransform.Count; i++)
 				{
-					((MeshFilter)MeshTransform[i].GetComponent(typeof(MeshFilter))).mesh = null;
+					MeshTransform[i].GetComponent<MeshFilter>().mesh = null;
 				}
 				CurrentLod = 0;
 			}
