@@ -59,7 +59,7 @@ public class  MaterialBufferx  {
 
 				// RoadElement2 requires MeshFilter, MeshRenderer and MeshCollider, so this also
 				// adds the components read below.
-				RoadElement2 re = go.AddComponent<RoadElement2>() as RoadElement2;
+				go.AddComponent<RoadElement2>();
 				MeshFilter meshFilter = go.GetComponent<MeshFilter>();
 				meshFilter.mesh= new Mesh();
 					
@@ -191,7 +191,7 @@ public class  MaterialBufferx  {
 
 				if(MakeCollider==1)
 				{
-                    MeshCollider meshCollider = go.GetComponent<MeshCollider>() as MeshCollider;
+                    MeshCollider meshCollider = go.GetComponent<MeshCollider>();
                     meshCollider.sharedMesh = mesh ;
 				}
 

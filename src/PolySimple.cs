@@ -52,8 +52,8 @@ public class PolySimple  {
 		float xo=(ap0.x+ap2.x)*0.5f*ObjectSizeX;
 		float zo=(ap0.z+ap2.z)*0.5f*ObjectSizeZ;
 
-		int CellCountX=(short)(ObjectSizeX/20);
-		int CellCountZ=(short)(ObjectSizeZ/20);
+		int CellCountX=ObjectSizeX/20;
+		int CellCountZ=ObjectSizeZ/20;
 
 		SubCellX= (short)(xo/20);
 		SubCellZ= (short)(zo/20);

@@ -25,8 +25,8 @@ public class RoadPoint  {
 		float xo=(ap0.x+ap1.x)*0.5f*ObjectSizeX;
 		float zo=(ap0.z+ap1.z)*0.5f*ObjectSizeZ;
 
-		int CellCountX=(short)(ObjectSizeX/20);
-		int CellCountZ=(short)(ObjectSizeZ/20);
+		int CellCountX=ObjectSizeX/20;
+		int CellCountZ=ObjectSizeZ/20;
 
 		SubCellX= (short)(xo/20);
 		SubCellZ= (short)(zo/20);
