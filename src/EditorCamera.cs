@@ -593,10 +593,10 @@ public class EditorCamera : MonoBehaviour
 					world.SavePos (world.WorldFileName);
 					// After saving, the last loaded world asset is unloaded and its reference
 					// cleared.
-					UnityEngine.Object aMesh = world.LastLoadedWorld;
-					if(aMesh != null)
+					UnityEngine.Object oldWorld = world.LastLoadedWorld;
+					if(oldWorld != null)
 					{
-						Debug.Log("Unload old world and UnloadUnusedAssets = " + aMesh.ToString());
+						Debug.Log("Unload old world and UnloadUnusedAssets = " + oldWorld.ToString());
 						Resources.UnloadAsset(world.LastLoadedWorld);
 						world.LastLoadedWorld = null;
 					}

@@ -174,21 +174,21 @@ private static float TriangleRayIntersection(Vector3 A, Vector3 B, Vector3 C,
 		r1=r1-new Vector3(terr.transform.position.x,terr.transform.position.y+0.4f,terr.transform.position.z);
 		r2=r2-new Vector3(terr.transform.position.x,terr.transform.position.y+0.4f,terr.transform.position.z);
 
-		float mixx,mixz,maxx,maxz,cx,cz;
-		mixx=r0.x;mixz=r0.z;
+		float minx,minz,maxx,maxz,cx,cz;
+		minx=r0.x;minz=r0.z;
 		maxx=r0.x;maxz=r0.z;
-		if(r1.x<mixx)mixx=r1.x;
-		if(r2.x<mixx)mixx=r2.x;
-		if(r1.z<mixz)mixz=r1.z;
-		if(r2.z<mixz)mixz=r2.z;
+		if(r1.x<minx)minx=r1.x;
+		if(r2.x<minx)minx=r2.x;
+		if(r1.z<minz)minz=r1.z;
+		if(r2.z<minz)minz=r2.z;
 	
 		if(r1.x>maxx)maxx=r1.x;
 		if(r2.x>maxx)maxx=r2.x;
 		if(r1.z>maxz)maxz=r1.z;
 		if(r2.z>maxz)maxz=r2.z;
 
-		cx=0.5f*(mixx+maxx);
-		cz=0.5f*(mixz+maxz);
+		cx=0.5f*(minx+maxx);
+		cz=0.5f*(minz+maxz);
 
 		float h1,h2,h3;
 		h1=0;
@@ -208,13 +208,13 @@ private static float TriangleRayIntersection(Vector3 A, Vector3 B, Vector3 C,
 		
 		// Samples a 10-unit margin around the bounds; samples that miss the triangle are skipped
 		// below.
-		mixx=mixx-10;
-		mixz=mixz-10;
+		minx=minx-10;
+		minz=minz-10;
 		maxx=maxx+10;
 		maxz=maxz+10;
-		for(int i=(int)(mixx/terr.terrainData.heightmapScale.x);i<=(int)(maxx/terr.terrainData.heightmapScale.x);i++)
+		for(int i=(int)(minx/terr.terrainData.heightmapScale.x);i<=(int)(maxx/terr.terrainData.heightmapScale.x);i++)
 			{
-					for(int j=(int)(mixz/terr.terrainData.heightmapScale.z);j<=(int)(maxz/terr.terrainData.heightmapScale.z);j++)
+					for(int j=(int)(minz/terr.terrainData.heightmapScale.z);j<=(int)(maxz/terr.terrainData.heightmapScale.z);j++)
 					{
 
 						// A miss returns -20000, which fails the h1 test, so h stays -19000 and
