@@ -95,7 +95,7 @@ public class EditorCamera : MonoBehaviour
 			// A 1x1 template uses the raw cell index rather than an encoded code.
 			Template [0, 0] = 1822;
 		
-			groundPlane = new Plane (Vector3.up, new Vector3 (0, 0, 0));
+			groundPlane = new Plane (Vector3.up, Vector3.zero);
 		
 			distance = Vector3.Distance (transform.position, target.position);
 			currentDistance = distance;
@@ -319,7 +319,7 @@ public class EditorCamera : MonoBehaviour
 							Template [0, 0] = TemplateIndex;
 					}
 			}
-			markerObject.transform.localScale = new Vector3 (1.0f, 1.0f, 1.0f);
+			markerObject.transform.localScale = Vector3.one;
 			world.CreateTemplateMesh (TemplateIndex, markerObj, p1, p2, p3, p4);
 	}
 

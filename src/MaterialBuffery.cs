@@ -24,7 +24,7 @@ public class  MaterialBuffery  {
 	public int MakeCollider;
 	public int WrappingMode;
 	public string MaterialName;
-	private static Vector3 Vector3zero=new Vector3(0f,0f,0f);
+	private static Vector3 Vector3zero=Vector3.zero;
 	public float Kp;
 	private Mesh mesh;
 	public static int[] PolyCount=new int[600];
